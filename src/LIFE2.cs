@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Set while any 2D collider is inside this trigger.
+/// </summary>
+public class LIFE2 : MonoBehaviour {
+	
+	public bool sub;
+	
+	void Start () {
+		
+	}
+
+	void Update () {
+	}
+	
+	void OnTriggerEnter2D(Collider2D col){
+		sub = true;
+	}
+	
+	void OnTriggerExit2D(Collider2D col){
+		sub = false;
+	}
+}
