@@ -117,6 +117,8 @@ public class AD_Controller : MonoBehaviour {
 	void LoginCallback(FBResult result) {
 		if (FB.IsLoggedIn) {
 			FB.API("/me?fields=id,name", Facebook.HttpMethod.GET, APICallback);
+		} else {
+			LoginFailed();
 		}
 	}
 	
@@ -313,9 +315,13 @@ public class AD_Controller : MonoBehaviour {
 	}
 	
 	public void GetGS() {
+		GlobalScore gs = FindObjectOfType<GlobalScore>();
+		if (gs != null)
+			gs.DisplayScore();
 	}
 	
 	public void RestoreNoAD() {
+		SoomlaStore.RestoreTransactions();
 	}
 	
 	public event Action<bool> ShowAd;

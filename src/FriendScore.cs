@@ -34,6 +34,13 @@ public class FriendScore : MonoBehaviour {
 	}
 	
 	void OnMouseDown () {
+		gameObject.GetComponent<SpriteRenderer>().sprite = On;
+		GameObject.Find("GlobalScore").GetComponent<SpriteRenderer>().sprite = Off;
+		Global.SetActive(false);
+		if(PlayerPrefs.GetInt("Audio")==1){
+			audio.Play();
+		}
+		DisplayScore();
 	}
 	
 	public void DisplayScore(){

@@ -59,6 +59,7 @@ public class GlobalScore : MonoBehaviour {
 		ScoreList.SetActive(true);
 		// Set before the rows are filled, so later taps skip the waiting state.
 		is_load = true;
+		id = 0;
 		int lastrank = arrRank[arrRank.Length-1];
 		if(lastrank < 7){
 			BG1.transform.localScale = new Vector2(1.2f,2.25f);
@@ -69,8 +70,6 @@ public class GlobalScore : MonoBehaviour {
 				// row's score is the player's score plus 2 per row index.
 				if(i == lastrank-1){
 					RANK(lastrank,"Current (Global)");
-					// RANK/SCORE advance id, so a second call to DisplayScore writes past the six
-					// slots.
 					SCORE(GameObject.Find("Clock").GetComponent<Clock>().Score+(i*2));
 				}else{
 					RANK(i+1,"Users (Global)");

@@ -32,9 +32,7 @@ public class ParticlesEffect : MonoBehaviour {
 			particles[i+ClockSize].gameObject.SetActive(true);
 			Speed[i+ClockSize] = UnityEngine.Random.Range(2f,5f);
 		}
-		// This loop starts at index 30, so it overwrites speeds for ring indices 30 to 99 and
-		// leaves the 20 hand particles at indices 110 to 129 with their default zero speed.
-		for(int i = CenterSize+NiddleSize+HandClockSize;i<particles.Length;i++) {
+		for(int i = ClockSize+CenterSize+NiddleSize;i<particles.Length;i++) {
 			particles[i].gameObject.SetActive(true);
 			Speed[i] = UnityEngine.Random.Range(0.1f,5f);
 		}
