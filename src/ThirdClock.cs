@@ -117,12 +117,6 @@ public class ThirdClock : MonoBehaviour {
 
 	void OnMouseUp(){
 		count = 0;
-		// On the start screen a miss does not lose (Clock clears "Lose"), so the red is undone on
-		// release, as SecondClock does in the second play.
-		if (CLOCK.GetComponent<Clock>().firstplay) {
-			_base.GetComponent<SpriteRenderer>().color = new Color32(48,87,91,255);
-			_hand.GetComponent<SpriteRenderer>().color = new Color32(48,87,91,255);
-		}
 		if (noon) {
 			_base.GetComponent<SpriteRenderer>().color = Color.white;
 			_base2.GetComponent<SpriteRenderer>().color = Color.white;

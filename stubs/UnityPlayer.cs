@@ -188,7 +188,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Enter and Exit as a trigger's box and another collider's box start and stop overlapping, one side with a Rigidbody2D.</summary>
+		/// <summary>
+		/// Enter and Exit as a trigger's box and another collider's box start and stop overlapping, one side
+		/// with a Rigidbody2D. As in Unity 4, a collider that is switched off or hidden leaves its contacts
+		/// without an Exit; it enters again when it comes back.
+		/// </summary>
 		static void Contacts()
 		{
 			var boxes = made.OfType<BoxCollider2D>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToArray();
@@ -209,10 +213,10 @@ namespace UnityEngine
 				SendAll(p.Item1.gameObject, "OnTriggerEnter2D", p.Item2);
 				SendAll(p.Item2.gameObject, "OnTriggerEnter2D", p.Item1);
 			}
-			foreach (var p in contacts.Where(p => !now.Contains(p)).ToArray())
+			foreach (var p in contacts.Where(p => !now.Contains(p) && boxes.Contains(p.Item1) && boxes.Contains(p.Item2)).ToArray())
 			{
-				if (!p.Item1.gameObject.destroyed) SendAll(p.Item1.gameObject, "OnTriggerExit2D", p.Item2);
-				if (!p.Item2.gameObject.destroyed) SendAll(p.Item2.gameObject, "OnTriggerExit2D", p.Item1);
+				SendAll(p.Item1.gameObject, "OnTriggerExit2D", p.Item2);
+				SendAll(p.Item2.gameObject, "OnTriggerExit2D", p.Item1);
 			}
 			contacts = now;
 		}
