@@ -59,7 +59,8 @@ static class Game
 		{
 			float z = Angle(clock);
 			bool inside = z >= 345 || z <= 15, outside = z > 60 && z < 300;
-			if (Get<BoxCollider2D>("Bg" + clock).enabled && Get("Hand" + clock).activeInHierarchy && (hit ? inside : outside))
+			bool ready = Get<BoxCollider2D>("Bg" + clock).enabled && Get("Hand" + clock).activeInHierarchy && !Get<ParticlesEffect>("Base" + clock).isGathering;
+			if (ready && (hit ? inside : outside))
 			{
 				Click("Bg" + clock);
 				return;
