@@ -33,5 +33,6 @@ public class BackIcon : MonoBehaviour {
 	
 	void Delay() {
 		Menu = true;	
+		GameObject.Find("Background").GetComponent<Background>().Menu = true;
 	}
 }

@@ -52,11 +52,12 @@ static class Game
 
 	public static float Angle(int clock) { return Get("Hand" + clock).transform.localEulerAngles.z; }
 
-	/// <summary>Steps until clock n's band takes taps and its hand is inside (or well outside) the window, then taps.</summary>
+	/// <summary>Steps until clock n's band takes taps, its particles have gathered and its hand is inside (or well outside) the window, then taps.</summary>
 	public static void Tap(int clock, bool hit)
 	{
 		for (int i = 0; i < 600; i++)
 		{
+			Player.Step();
 			float z = Angle(clock);
 			bool inside = z >= 345 || z <= 15, outside = z > 60 && z < 300;
 			bool ready = Get<BoxCollider2D>("Bg" + clock).enabled && Get("Hand" + clock).activeInHierarchy && !Get<ParticlesEffect>("Base" + clock).isGathering;
@@ -65,9 +66,31 @@ static class Game
 				Click("Bg" + clock);
 				return;
 			}
-			Player.Step();
 		}
 		Assert.Fail("clock " + clock + " never came to a " + (hit ? "hit" : "miss"));
+	}
+
+	/// <summary>Steps until the condition holds, at most the given frames.</summary>
+	public static void Until(Func<bool> done, int frames, string what)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+			Player.Step();
+		Assert.True(done(), what);
+	}
+
+	/// <summary>The first play, a miss on the start clock, then the game-over screen and its first frame.</summary>
+	public static void GameOver()
+	{
+		StartPlay();
+		Tap(3, false);
+		Until(() => Shown("LoseScreen"), 100, "no game-over screen");
+		Player.Step();
+	}
+
+	/// <summary>The one known exception (Clock.DelayFalling on the never-shown Base1) is the only one.</summary>
+	public static void NoOtherException()
+	{
+		Assert.DoesNotContain(Log.ToString().Split('\n'), l => l.StartsWith("[exception]") && !l.Contains("Clock.DelayFalling"));
 	}
 
 	/// <summary>The first play's hit on the start clock, then waits for the clocks to come back.</summary>

@@ -11,22 +11,6 @@ public class ServiceTests
 {
 	const string Ann = "\"user\":{\"id\":\"1\",\"name\":\"Ann\"},";
 
-	/// <summary>
-	/// Once the start clock has gathered, the first play, a miss on the start clock, then the frames up to
-	/// the game-over screen. (A tap in the first frame of a later launch would see the "Lose" saved by the
-	/// last game over before Clock clears it, and lose at once.)
-	/// </summary>
-	static void GameOver()
-	{
-		Player.Step(40);
-		Game.StartPlay();
-		Game.Tap(3, false);
-		for (int i = 0; i < 200 && !Game.Shown("LoseScreen"); i++)
-			Player.Step();
-		Assert.True(Game.Shown("LoseScreen"));
-		Player.Step();
-	}
-
 	/// <summary>The Facebook stand-in's file: Ann (when signed in) and the users' scores.</summary>
 	static void WriteFacebook(string user, string users)
 	{
@@ -47,12 +31,6 @@ public class ServiceTests
 	}
 
 	static string Log { get { return Game.Log.ToString(); } }
-
-	/// <summary>No exception but the known one at every game over.</summary>
-	static void NoOtherException()
-	{
-		Assert.All(Log.Split('\n').Where(l => l.StartsWith("[exception]")), l => Assert.Contains("Clock.DelayFalling", l));
-	}
 
 	/// <summary>Rank1..6 and Score1..6 read the given rank, score pairs, the rest empty.</summary>
 	static void AssertList(params string[] rows)
@@ -85,7 +63,7 @@ public class ServiceTests
 	{
 		Game.Launch();
 		WriteFriends(false);
-		GameOver();
+		Game.GameOver();
 		Game.Click("FBConnect");
 		Assert.Contains("[facebook] login failed: no user", Log);
 		Assert.True(Game.Shown("FBConnect"));
@@ -103,10 +81,10 @@ public class ServiceTests
 		AssertList("1. Bob", "7 ", "2. Ann", "5 ", "3. Cid", "3 ");
 
 		Game.Relaunch();
-		GameOver();
+		Game.GameOver();
 		Assert.False(Game.Shown("FBConnect"));
 		AssertList("1. Bob", "7 ", "2. Ann", "5 ", "3. Cid", "3 ");
-		NoOtherException();
+		Game.NoOtherException();
 	}
 
 	[Fact]
@@ -114,7 +92,7 @@ public class ServiceTests
 	{
 		Game.Launch();
 		WriteFriends(true);
-		GameOver();
+		Game.GameOver();
 		Game.Click("FBConnect");
 		Game.Click("GlobalScore");
 		Assert.True(Game.Shown("GlobalPanel"));
@@ -140,14 +118,14 @@ public class ServiceTests
 		Assert.False(Game.Shown("FriendPanel"));
 		Assert.False(Game.Shown("GlobalPanel"));
 		Assert.Equal("tab_friend_off", Game.SpriteOf("FriendScore"));
-		NoOtherException();
+		Game.NoOtherException();
 	}
 
 	[Fact]
 	public void TheLeaderboardIconShowsTheReportedBest()
 	{
 		Game.Launch();
-		GameOver();
+		Game.GameOver();
 		Assert.Contains("[playgames] score 1 reported to YOUR_LEADERBOARD_ID", Log);
 		Game.Click("ReplayButton");
 		Player.Step(15);
@@ -159,14 +137,14 @@ public class ServiceTests
 	public void ShareWritesAPngAndStartsAnIntentWithThatFile()
 	{
 		Game.Launch();
-		GameOver();
+		Game.GameOver();
 		Game.Click("ShareIcon");
 		Match m = Regex.Match(Log, @"\[android\] .*startActivity\(.*file://(.+?\.png)");
 		Assert.True(m.Success, "no share intent started");
 		string shared = m.Groups[1].Value;
 		Assert.Contains(shared, Directory.GetFiles(Game.Data, "*.png"));
 		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, File.ReadAllBytes(shared).Take(8).ToArray());
-		NoOtherException();
+		Game.NoOtherException();
 	}
 
 	[Fact]
@@ -179,7 +157,7 @@ public class ServiceTests
 		Assert.True(Log.IndexOf("[ads] banner hide") > load);
 		Assert.DoesNotContain("[ads] interstitial", Log);
 		Assert.DoesNotContain("[ads] banner show", Log);
-		GameOver();
+		Game.GameOver();
 		Assert.Contains("[ads] banner show", Log);
 
 		Game.Relaunch();
@@ -326,7 +304,7 @@ public class ServiceTests
 		PlayerPrefs.Save();
 		Game.Relaunch();
 		WriteFacebook(Ann, "");
-		GameOver();
+		Game.GameOver();
 		Assert.DoesNotContain("[ads]", Log);
 
 		Game.Click("FBConnect");
@@ -338,6 +316,6 @@ public class ServiceTests
 		scores.Invoke(UnityEngine.Object.FindObjectOfType<AD_Controller>(), new object[] { me });
 		AssertList();
 		Assert.True(Game.Shown("ScoreList"));
-		NoOtherException();
+		Game.NoOtherException();
 	}
 }
