@@ -100,6 +100,7 @@ namespace UnityEngine
 				Console.WriteLine("[player] no scene named " + name);
 				return;
 			}
+			Console.WriteLine("[player] scene " + name);
 			foreach (GameObject go in live.ToArray())
 				if (!Kept(go)) Destroy(go);
 			building = true;

@@ -118,13 +118,11 @@ public class GameTests
 		Assert.Equal(1, Game.Get<Clock>("Clock").TopScore);
 		Assert.Single(Player.Objects, o => o.name == "AD_Controller");
 
-		// Noon_Wear is built by the same builder as Noon: the reload is what can be told.
 		Game.Launch(400, 400);
 		Game.GameOver();
-		old = Game.Get("Clock");
 		Game.Click("ReplayButton");
 		Player.Step(12);
-		Assert.NotSame(old, Game.Get("Clock"));
+		Assert.Contains("[player] scene Noon_Wear", Game.Log.ToString());
 		Assert.True(Game.Shown("StartScreen"));
 	}
 
