@@ -347,17 +347,11 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return All.ContainsKey(key); }
-		public static void DeleteAll() { All.Clear(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			JsonElement v;
 			return All.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.Number ? (int)v.GetDouble() : defaultValue;
-		}
-		public static float GetFloat(string key)
-		{
-			JsonElement v;
-			return All.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : 0;
 		}
 		public static string GetString(string key)
 		{
@@ -365,7 +359,6 @@ namespace UnityEngine
 			return All.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.String ? v.GetString() : "";
 		}
 		public static void SetInt(string key, int value) { All[key] = JsonSerializer.SerializeToElement(value); }
-		public static void SetFloat(string key, float value) { All[key] = JsonSerializer.SerializeToElement(value); }
 		public static void SetString(string key, string value) { All[key] = JsonSerializer.SerializeToElement(value); }
 		public static void Save() { File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(All)); }
 	}
