@@ -280,7 +280,7 @@ public static class Scenes
 		Make("ClockController", null, 0, 0).AddComponent<ClockController>().ClockParticles = bases;
 	}
 
-	/// <summary>One clock's objects under ClockN, which stands at its band's centre.</summary>
+	/// <summary>One clock's objects: its base and hand, and under ClockN what shows once it is unlocked.</summary>
 	class Face
 	{
 		public GameObject clock, _base, hand, twinBase, twinHand, plus, dot, outOfLife;
@@ -291,14 +291,19 @@ public static class Scenes
 	{
 		string n = (i + 1).ToString();
 		Face f = new Face();
-		f.clock = Make("Clock" + n, clockRoot, 0, BandY[i], i == 2);
-		f._base = MakeBase("Base" + n, "Hand" + n, f.clock, 0, out f.hand);
+		// At the band's centre under the Clock root: ClockN, hidden until its clock is unlocked, and
+		// beside it the base, active from the load (so its particles wake) and blank until a clock
+		// script shows it.
+		GameObject place = Make("Face" + n, clockRoot, 0, BandY[i]);
+		f.clock = Make("Clock" + n, place, 0, 0, i == 2);
+		f._base = MakeBase("Base" + n, "Hand" + n, place, 0, out f.hand, "none");
 		AddLife(f._base, i);
-		// The trigger at twelve, as wide as the hit window: the hand's tip passes it once a turn.
-		Box(f._base, 0.6f, 0.3f, 1.1f).isTrigger = true;
+		// The trigger at six, half a turn from twelve: the hand shown at twelve and the hit window
+		// never touch it, and the hand's tip passes it once a turn.
+		Box(f._base, 0.6f, 0.3f, -1.1f).isTrigger = true;
 		Box(f.hand, 0.1f, 0.2f, 1.1f);
 		f.hand.AddComponent<Rigidbody2D>();
-		f.dot = Pic("Dot" + n, f._base, 0, 0, "clockdot", true, Teal);
+		f.dot = Pic("Dot" + n, f.clock, 0, 0, "clockdot", true, Teal);
 		f.twinBase = Pic("TwinBase" + n, f.clock, 1, 0, "clockbase", false, Teal);
 		f.twinHand = Pic("TwinHand" + n, f.twinBase, 0, 0, "clockhand", true, Teal);
 		f.plus = Pic("Plus" + n, f.clock, 2.8f, 0, "none", true, Teal);
@@ -311,11 +316,11 @@ public static class Scenes
 	}
 
 	/// <summary>A clock base with its particle effect, and its hand under it at the centre.</summary>
-	static GameObject MakeBase(string baseName, string handName, GameObject parent, float y, out GameObject hand)
+	static GameObject MakeBase(string baseName, string handName, GameObject parent, float y, out GameObject hand, string blank = null)
 	{
-		GameObject b = Pic(baseName, parent, 0, y, "clockbase", true, Teal);
+		GameObject b = Pic(baseName, parent, 0, y, blank ?? "clockbase", true, Teal);
 		ParticlesEffect effect = b.AddComponent<ParticlesEffect>();
-		hand = Pic(handName, b, 0, 0, "clockhand", true, Teal);
+		hand = Pic(handName, b, 0, 0, blank ?? "clockhand", true, Teal);
 		effect.HandClock = hand.transform;
 		effect.sprites = new[] { Art("particle0"), Art("particle1"), Art("particle2"), Art("particle3") };
 		effect.PosSpeed = PosSpeed();

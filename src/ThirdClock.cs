@@ -169,7 +169,7 @@ public class ThirdClock : MonoBehaviour {
 	}
 
 	void LIFE(){
-		// Before the first hit nobody is playing, so passes through twelve cost nothing.
+		// Before the first hit nobody is playing, so passes through the trigger cost nothing.
 		if (_base.GetComponent<LIFE3>().sub) {
 			n++;
 			if (n == 1 && !noon && !_base.GetComponent<LIFE3>().first) {

@@ -87,10 +87,10 @@ static class Game
 		Player.Step();
 	}
 
-	/// <summary>The one known exception (Clock.DelayFalling on the never-shown Base1) is the only one.</summary>
+	/// <summary>No message threw.</summary>
 	public static void NoOtherException()
 	{
-		Assert.DoesNotContain(Log.ToString().Split('\n'), l => l.StartsWith("[exception]") && !l.Contains("Clock.DelayFalling"));
+		Assert.DoesNotContain(Log.ToString().Split('\n'), l => l.StartsWith("[exception]"));
 	}
 
 	/// <summary>The first play's hit on the start clock, then waits for the clocks to come back.</summary>

@@ -61,30 +61,42 @@ public class GameTests
 	}
 
 	[Fact]
-	public void UntappedPassesTakeTheLivesOneByOneAndTheLastOneEndsTheRun()
+	public void AClockShowsWithFiveLivesUntappedPassesTakeThemAndTheLastEndsTheRunUnlessHit()
 	{
-		Game.Launch();
-		UnityEngine.Random.seed = 3;
-		Game.StartPlay();
-		for (int k = 4; k > 0; k--)
+		foreach (bool hit in new[] { false, true })
 		{
-			Game.Until(() => !Game.Shown("Life2_" + k), 200, "life 2_" + k + " kept");
-			Assert.True(Game.Shown("Quarter2_" + k));
-			Assert.True(Game.Shown("Life2_" + (k - 1)));
-			Assert.False(Game.Shown("Quarter2_" + (k - 1)));
+			Game.Launch();
+			UnityEngine.Random.seed = 3;
+			Game.Tap(3, true);
+			Player.Step(40);
+			Assert.True(Game.Shown("Life2_4"));
+			for (int k = 4; k > 0; k--)
+			{
+				Game.Until(() => !Game.Shown("Life2_" + k), 200, "life 2_" + k + " kept");
+				Assert.True(Game.Shown("Quarter2_" + k));
+				Assert.True(Game.Shown("Life2_" + (k - 1)));
+				Assert.False(Game.Shown("Quarter2_" + (k - 1)));
+			}
+			// The start clock's passes take its lives too.
+			Assert.False(Game.Shown("Life3_4"));
+			Assert.True(Game.Shown("Quarter3_4"));
+			// The last life pulses.
+			Player.Step(8);
+			Assert.NotEqual(1f, Game.Get("Life2_0").transform.localScale.x);
+			Assert.Equal(0, PlayerPrefs.GetInt("Lose"));
+			if (hit)
+			{
+				Game.Tap(2, true);
+				Assert.Equal(2, Game.Score);
+				Assert.Equal(0, PlayerPrefs.GetInt("Lose"));
+				continue;
+			}
+			Game.Until(() => Game.Shown("OutOfLife2"), 200, "the last life kept");
+			Assert.False(Game.Shown("Life2_0"));
+			Assert.Equal(1, PlayerPrefs.GetInt("Lose"));
+			Game.Until(() => Game.Shown("LoseScreen"), 100, "no game-over screen");
+			Game.NoOtherException();
 		}
-		// The start clock's passes take its lives too.
-		Assert.False(Game.Shown("Life3_4"));
-		Assert.True(Game.Shown("Quarter3_4"));
-		// The last life pulses.
-		Player.Step(8);
-		Assert.NotEqual(1f, Game.Get("Life2_0").transform.localScale.x);
-		Assert.Equal(0, PlayerPrefs.GetInt("Lose"));
-		Game.Until(() => Game.Shown("OutOfLife2"), 200, "the last life kept");
-		Assert.False(Game.Shown("Life2_0"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Lose"));
-		Game.Until(() => Game.Shown("LoseScreen"), 100, "no game-over screen");
-		Game.NoOtherException();
 	}
 
 	[Fact]
@@ -96,6 +108,15 @@ public class GameTests
 		Assert.Equal("BEST: 1", Game.Text("TopScoreBox"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TopScore"));
 		Assert.True(Logged("[playgames] score 1 reported"));
+		// Every base falls, locked or not, in the colour its tint picks: the missed clock's red, the others black.
+		for (int i = 1; i <= 4; i++)
+		{
+			ParticlesEffect fx = Game.Get<ParticlesEffect>("Base" + i);
+			Color c = fx.particles[0].GetComponent<SpriteRenderer>().color;
+			Assert.True(fx.isFalling);
+			Assert.Equal(i == 3 ? Color.red : Color.black, new Color(c.r, c.g, c.b));
+			Assert.Equal("none", Game.SpriteOf("Base" + i));
+		}
 		Game.NoOtherException();
 	}
 
