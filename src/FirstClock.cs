@@ -138,7 +138,7 @@ public class FirstClock : MonoBehaviour {
 			
 			gameObject.GetComponent<BoxCollider2D>().enabled = false;
 			counter++;
-			for(int k=0;k<4;k++){
+			for(int k=0;k<5;k++){
 					life[k].SetActive (true);
 					quarter[k].SetActive(false);
 			}
@@ -191,8 +191,8 @@ public class FirstClock : MonoBehaviour {
 					// lifecountdown runs from 4 to 0, so four ticks hide life[4] to life[1] and
 					// the fifth tick, with life[0] shown, ends the game.
 					if(lifecountdown>0){
-						// life and quarter must each hold at least five entries, though the reset
-						// loops in OnMouseDown and PROCESS touch only indices 0 to 3.
+						// life and quarter must each hold at least five entries; PROCESS shows
+						// them all again after a hit.
 						life[lifecountdown].SetActive(false);	
 		    			quarter[lifecountdown].SetActive(true);
 						lifecountdown--;

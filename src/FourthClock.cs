@@ -156,7 +156,7 @@ public class FourthClock : MonoBehaviour {
 			gameObject.GetComponent<BoxCollider2D>().enabled = false;
 			counter+=1;
 			// A hit refills all lives.
-			for (int i=0;i<4;i++){
+			for (int i=0;i<5;i++){
 				life[i].SetActive(true);
 				quarter[i].SetActive(false);
 			}

@@ -210,7 +210,7 @@ public class SecondClock : MonoBehaviour {
 			popup.GetComponent<SpriteRenderer>().color -= new Color(0.0f, 0.0f, 0.0f, Time.smoothDeltaTime * 1.5f);
 			GetComponent<BoxCollider2D>().enabled = false;
 			counter++;
-			for (int i = 0; i < 4; i++) {
+			for (int i = 0; i < 5; i++) {
 				life[i].SetActive(true);		
 				quarter[i].SetActive(false);
 			}

@@ -130,7 +130,7 @@ public class ThirdClock : MonoBehaviour {
 			plus.GetComponent<SpriteRenderer>().color -= new Color(0,0,0,Time.smoothDeltaTime*1.5f);
 			gameObject.GetComponent<BoxCollider2D>().enabled = false;
 			counter++;
-			for (int k=0;k<4;k++) {
+			for (int k=0;k<5;k++) {
 				life[k].SetActive(true);
 				quarter[k].SetActive(false);
 			}

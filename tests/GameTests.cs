@@ -89,6 +89,10 @@ public class GameTests
 				Game.Tap(2, true);
 				Assert.Equal(2, Game.Score);
 				Assert.Equal(0, PlayerPrefs.GetInt("Lose"));
+				// Back at twelve, the hit has refilled all five lives.
+				Game.Until(() => Game.Shown("Hand2"), 300, "clock 2 never came back");
+				for (int k = 0; k < 5; k++)
+					Assert.True(Game.Shown("Life2_" + k) && !Game.Shown("Quarter2_" + k), "life 2_" + k + " not refilled");
 				continue;
 			}
 			Game.Until(() => Game.Shown("OutOfLife2"), 200, "the last life kept");
