@@ -207,6 +207,7 @@ public class AD_Controller : MonoBehaviour {
 		screenTexture.Apply();
 		
 		byte[] dataToSave =  screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		// The name has one-second resolution, so two shots in the same second write to the same
 		// file.
 		string destination = System.IO.Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString( "yyyy-MM-dd-HHmmss" ) + ".png");
@@ -224,7 +225,7 @@ public class AD_Controller : MonoBehaviour {
 			AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse","file://" + destination);
 			
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
-			intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+			intentObject.Call<AndroidJavaObject>("setType", "image/png");
 			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 			currentActivity.Call("startActivity", intentObject);

@@ -243,8 +243,8 @@ public class Clock : MonoBehaviour
 	{
 		for(int i=0; i<4; i++) 
 		{
-			HAND[i].transform.localRotation = new Quaternion(0, 0, 0, 0);
-			BASE[i].transform.localRotation = new Quaternion(0, 0, 0, 0);
+			HAND[i].transform.localRotation = Quaternion.identity;
+			BASE[i].transform.localRotation = Quaternion.identity;
 			HAND[i].SetActive(false);
 		}
 		// The hands are hidden first; the bases fall half a second later.

@@ -178,11 +178,11 @@ public class FourthClock : MonoBehaviour {
 			if(_base.GetComponent<ParticlesEffect>().particles[0].transform.localPosition.x <= POS.x){
 				_hand.SetActive(true);
 				_hand2.SetActive(true);
-				// A quaternion of all zeros is passed in as the reset rotation.
-				_hand.transform.localRotation = new Quaternion(0,0,0,0);
-				_hand2.transform.localRotation = new Quaternion(0,0,0,0);
-				_base.transform.localRotation = new Quaternion(0,0,0,0);
-				_base2.transform.localRotation = new Quaternion(0,0,0,0);
+				// The reset rotation is the identity, no turn at all.
+				_hand.transform.localRotation = Quaternion.identity;
+				_hand2.transform.localRotation = Quaternion.identity;
+				_base.transform.localRotation = Quaternion.identity;
+				_base2.transform.localRotation = Quaternion.identity;
 				if(PlayerPrefs.GetInt("Lose")==0){
 				_base.GetComponent<SpriteRenderer>().color = new Color(48/255f,87/255f,91/255f,255/255f);
 				_base2.GetComponent<SpriteRenderer>().color = new Color(48/255f,87/255f,91/255f,255/255f);
@@ -364,10 +364,10 @@ public class FourthClock : MonoBehaviour {
 			_base2.SetActive(true);
 			_base.transform.localPosition = new Vector3(-1f,0,0);
 			_base2.transform.localPosition = new Vector3(1f,0,0);
-			_base.transform.localRotation = new Quaternion(0,0,0,0);
-			_base2.transform.localRotation = new Quaternion(0,0,0,0);
-			_hand.transform.localRotation = new Quaternion(0,0,0,0);
-			_hand2.transform.localRotation = new Quaternion(0,0,0,0);
+			_base.transform.localRotation = Quaternion.identity;
+			_base2.transform.localRotation = Quaternion.identity;
+			_hand.transform.localRotation = Quaternion.identity;
+			_hand2.transform.localRotation = Quaternion.identity;
 			if(CLOCK.GetComponent<Clock>().Score <20){
 				speed = Random.Range(100,300);
 			}else{

@@ -28,9 +28,8 @@ public class MusicManager : MonoBehaviour {
 			} else {
 				//music2 started
 				au2.volume += Time.smoothDeltaTime*0.2f;
-				// The switch fires only while au2's volume sits in this narrow 0.5 to 0.51 band,
-				// so a single large frame step can skip past it.
-				if(au2.volume > 0.5f && au2.volume < 0.51f) {
+				// The switch fires once, on the first frame past 0.5, however large the frame step.
+				if(au2.volume > 0.5f && !au2.isPlaying) {
 					au2.Play();
 					au1.Stop();
 				}

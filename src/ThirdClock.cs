@@ -148,10 +148,10 @@ public class ThirdClock : MonoBehaviour {
 			if (_base.GetComponent<ParticlesEffect>().particles[0].transform.localPosition.x <= POS.x) {
 				_hand.SetActive(true);
 				_hand2.SetActive(true);
-				_hand.transform.localRotation = new Quaternion(0,0,0,0);
-				_hand2.transform.localRotation = new Quaternion(0,0,0,0);
-				_base.transform.localRotation = new Quaternion(0,0,0,0);
-				_base2.transform.localRotation = new Quaternion(0,0,0,0);
+				_hand.transform.localRotation = Quaternion.identity;
+				_hand2.transform.localRotation = Quaternion.identity;
+				_base.transform.localRotation = Quaternion.identity;
+				_base2.transform.localRotation = Quaternion.identity;
 				if (PlayerPrefs.GetInt("Lose") == 0) {
 					_base.GetComponent<SpriteRenderer>().color = new Color32(48,87,91,255);
 					_base2.GetComponent<SpriteRenderer>().color = new Color32(48,87,91,255);
@@ -317,10 +317,10 @@ public class ThirdClock : MonoBehaviour {
 			_base2.SetActive(true);
 			_base.transform.localPosition = new Vector3(-1,0,0);
 			_base2.transform.localPosition = new Vector3(1,0,0);
-			_base.transform.localRotation = new Quaternion(0,0,0,0);
-			_base2.transform.localRotation = new Quaternion(0,0,0,0);
-			_hand.transform.localRotation = new Quaternion(0,0,0,0);
-			_hand2.transform.localRotation = new Quaternion(0,0,0,0);
+			_base.transform.localRotation = Quaternion.identity;
+			_base2.transform.localRotation = Quaternion.identity;
+			_hand.transform.localRotation = Quaternion.identity;
+			_hand2.transform.localRotation = Quaternion.identity;
 			if (CLOCK.GetComponent<Clock>().Score < 20)
 				speed = Random.Range(100,300);
 			else

@@ -24,6 +24,8 @@ namespace UnityEngine
 						if (c is T) return c as T;
 			return null;
 		}
+		/// <summary>Only textures are destroyed by the scripts; with no renderer they hold nothing to free.</summary>
+		public static void Destroy(Object obj) { }
 		public override string ToString() { return name; }
 	}
 

@@ -41,6 +41,7 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 		internal static Quaternion FromZ(float degrees)
 		{
 			double h = degrees * Math.PI / 360;

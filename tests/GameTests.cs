@@ -50,6 +50,13 @@ public class GameTests
 		Assert.True(Game.Shown("Clock1"));
 		Assert.True(Game.Get<FirstClock>("Bg1").enabled);
 		Assert.False(Game.Shown("Clock4"));
+		// A life lost on clock 1 comes back with its next hit (clocks 2 and 3 hit too, to keep their lives).
+		Game.Tap(2, true);
+		Game.Until(() => !Game.Shown("Life1_4"), 200, "clock 1 kept its lives");
+		Game.Tap(1, true);
+		Game.Tap(3, true);
+		Game.Until(() => Game.Shown("Hand1"), 300, "clock 1 never came back");
+		Assert.True(Game.Shown("Life1_4") && !Game.Shown("Quarter1_4"), "life 1_4 not refilled");
 		clock.Score = 12;
 		Game.Tap(3, true);
 		Assert.Equal(13, Game.Score);
