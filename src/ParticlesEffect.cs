@@ -11,10 +11,10 @@ public class ParticlesEffect : MonoBehaviour {
 	public bool isGathering;
 	public GameObject[] particles;
 	private float[] Speed;
-	private float radiant = 1.2f;
+	private float radius = 1.2f;
 	private int ClockSize = 100;
 	private int CenterSize = 4;
-	private int NiddleSize = 6;
+	private int NeedleSize = 6;
 	private int HandClockSize = 20;
 	private int TimerCount=50;
 	private Vector3 POS = new Vector3(1.2f,0,0);
@@ -25,15 +25,15 @@ public class ParticlesEffect : MonoBehaviour {
 		Speed = new float[particles.Length];
 		// Ring particles get independent speeds from 0.1 to 5.
 		for(int i=0;i<ClockSize;i++) {
-			particles[i].gameObject.SetActive(true);
+			particles[i].SetActive(true);
 			Speed[i] = UnityEngine.Random.Range(0.1f,5f);
 		}
-		for(int i=0;i<CenterSize+NiddleSize;i++) {
-			particles[i+ClockSize].gameObject.SetActive(true);
+		for(int i=0;i<CenterSize+NeedleSize;i++) {
+			particles[i+ClockSize].SetActive(true);
 			Speed[i+ClockSize] = UnityEngine.Random.Range(2f,5f);
 		}
-		for(int i = ClockSize+CenterSize+NiddleSize;i<particles.Length;i++) {
-			particles[i].gameObject.SetActive(true);
+		for(int i = ClockSize+CenterSize+NeedleSize;i<particles.Length;i++) {
+			particles[i].SetActive(true);
 			Speed[i] = UnityEngine.Random.Range(0.1f,5f);
 		}
 	}
@@ -56,20 +56,20 @@ public class ParticlesEffect : MonoBehaviour {
 			if(TimerCount<=0) {
 					// Resetting positions, alpha and active state here leaves the particles ready
 					// for the next effect.
-					SetPotion();
+					SetPosition();
 					isExplode = false;
 					TimerCount = 30;
 					for(int i=0;i<particles.Length;i++) {
 						Color a = particles[i].GetComponent<SpriteRenderer>().color;
 						particles[i].GetComponent<SpriteRenderer>().color = new Color(a.r,a.g,a.b,1);
-						particles[i].gameObject.SetActive(false);
+						particles[i].SetActive(false);
 					}					
 				}
 		}
 		if(isFalling && !isExplode) {
 			TimerCount--;
 			for(int i=0;i<particles.Length;i++) {
-				particles[i].gameObject.SetActive(true);
+				particles[i].SetActive(true);
 				// Falling reuses whatever speeds were last assigned, so Falling() must run first
 				// to fill Speed.
 				Vector2 a = new Vector2(particles[i].transform.localPosition.x,particles[i].transform.localPosition.y-(Time.smoothDeltaTime*Speed[i]));
@@ -96,16 +96,16 @@ public class ParticlesEffect : MonoBehaviour {
 				for(int i=0;i<particles.Length;i++) {
 					Color a = particles[i].GetComponent<SpriteRenderer>().color;
 					particles[i].GetComponent<SpriteRenderer>().color = new Color(a.r,a.g,a.b,1);
-					particles[i].gameObject.SetActive(false);
+					particles[i].SetActive(false);
 				}
-				SetPotion();
+				SetPosition();
 			}
 		}
 	}
 	void Awake() {
 		// 100 ring + 4 center + 6 needle + 20 hand = 130 particles. Every index-based loop below
 		// assumes this layout.
-		particles = new GameObject[ClockSize+CenterSize+NiddleSize+HandClockSize];
+		particles = new GameObject[ClockSize+CenterSize+NeedleSize+HandClockSize];
 		for(int i=0;i<particles.Length;i++) {
 			particles[i] = new GameObject();
 			particles[i].AddComponent<SpriteRenderer>();
@@ -116,26 +116,26 @@ public class ParticlesEffect : MonoBehaviour {
 			particles[i].name = "Particle"+i;
 			particles[i].transform.localScale = new Vector2(0.6f,0.6f);
 			particles[i].GetComponent<SpriteRenderer>().sortingOrder = 0;
-			particles[i].gameObject.SetActive(false);
+			particles[i].SetActive(false);
 			// The first 110 particles follow this object, and the last 20 follow HandClock so they
 			// turn with the hand.
-			if(i<ClockSize+CenterSize+NiddleSize) {
+			if(i<ClockSize+CenterSize+NeedleSize) {
 				particles[i].transform.parent = transform;
 			} else {
 				particles[i].transform.parent = HandClock;
 			} 
 		} 
-		SetPotion();
+		SetPosition();
 	}
-	void SetPotion() {
-		float a = -radiant;
+	void SetPosition() {
+		float a = -radius;
 		//clock particles stetting
 		for(int i=0;i<ClockSize/10;i++) {
 			// Ten angles from 0 to 0.9π. Each i places four offset copies on the upper arc and
 			// five mirrored copies on the lower arc.
-			a = radiant*Mathf.Cos(i*(Mathf.PI/(ClockSize/10)));
+			a = radius*Mathf.Cos(i*(Mathf.PI/(ClockSize/10)));
 			// Here b = sqrt(r² − a²). For example, i=0 gives a=1.2 and b=0, the rightmost point.
-			float b = Mathf.Sqrt(radiant*radiant-a*a);
+			float b = Mathf.Sqrt(radius*radius-a*a);
 			
 			particles[i].transform.localPosition = new Vector2(a,b);
 			particles[i+(ClockSize/5)].transform.localPosition = new Vector2(a + 0.1f,b);
@@ -155,12 +155,12 @@ public class ParticlesEffect : MonoBehaviour {
 			                                                   UnityEngine.Random.Range(-0.1f, 0.1f));
 		}
 		// 가운데 니들 파티클 세팅
-		for(int i=CenterSize+ClockSize;i<CenterSize+ClockSize+NiddleSize;i++) {
+		for(int i=CenterSize+ClockSize;i<CenterSize+ClockSize+NeedleSize;i++) {
 			// For i=104 to 109, y = (130 − i)/12 − 1.2, which gives 0.967 down to 0.55.
-			particles[i].transform.localPosition = new Vector2(UnityEngine.Random.Range(-0.1f,0.1f),(particles.Length-i)*(0.5f/NiddleSize)-1.2f);
+			particles[i].transform.localPosition = new Vector2(UnityEngine.Random.Range(-0.1f,0.1f),(particles.Length-i)*(0.5f/NeedleSize)-1.2f);
 		}
 		// 시계바늘 파티클 세팅
-		for(int i=CenterSize+ClockSize+NiddleSize;i<particles.Length;i++) {
+		for(int i=CenterSize+ClockSize+NeedleSize;i<particles.Length;i++) {
 			// For i=110 to 129, y = (130 − i) × 0.06, which gives 1.2 down to 0.06.
 			particles[i].transform.localPosition = new Vector2(UnityEngine.Random.Range(-0.1f,0.1f),(particles.Length-i)*(1.2f/HandClockSize));
 		}
@@ -171,13 +171,13 @@ public class ParticlesEffect : MonoBehaviour {
 		string[] PositionPart = PosSpeed.text.Split('\n');
 		Speed = new float[particles.Length];
 		for(int i=0;i< particles.Length;i++) {
-			string[] x;
-			x = PositionPart[i].Split('/');
-			Speed[i] = float.Parse(x[1],CultureInfo.InvariantCulture.NumberFormat);
-			string aaa = x[0].Split(',')[0];
-			string bbb = x[0].Split(',')[1];
-			particles[i].transform.localPosition = new Vector2(Convert.ToSingle(aaa,CultureInfo.InvariantCulture.NumberFormat),
-			                                                   Convert.ToSingle(bbb,CultureInfo.InvariantCulture.NumberFormat));
+			string[] PosAndSpeed;
+			PosAndSpeed = PositionPart[i].Split('/');
+			Speed[i] = float.Parse(PosAndSpeed[1],CultureInfo.InvariantCulture.NumberFormat);
+			string posX = PosAndSpeed[0].Split(',')[0];
+			string posY = PosAndSpeed[0].Split(',')[1];
+			particles[i].transform.localPosition = new Vector2(Convert.ToSingle(posX,CultureInfo.InvariantCulture.NumberFormat),
+			                                                   Convert.ToSingle(posY,CultureInfo.InvariantCulture.NumberFormat));
 			Color a = particles[i].GetComponent<SpriteRenderer>().color;
 			particles[i].GetComponent<SpriteRenderer>().color = new Color(a.r,a.g,a.b,1);
 			particles[i].SetActive(true);
@@ -190,7 +190,7 @@ public class ParticlesEffect : MonoBehaviour {
 		Speed = new float[particles.Length];
 		for(int i=0;i<particles.Length;i++) {
 			particles[i].GetComponent<SpriteRenderer>().color = color;
-			particles[i].gameObject.SetActive(true);
+			particles[i].SetActive(true);
 			Speed[i] = UnityEngine.Random.Range(0.1f,1f);
 		} 
 		// A 60-frame timer means the fade starts 30 frames in.

@@ -47,7 +47,6 @@ namespace UnityEngine
 			Player.live.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
