@@ -220,8 +220,8 @@ public class SecondClock : MonoBehaviour {
 			// Checked once, on the 100th frame after a hit: about a 19% chance (roll 81 to 99) to
 			// start the gather and play the spawn sound.
 			if (counter == 100) {
-				int i = Random.Range(0, 100);
-				if (i > 80) {
+				int sel = Random.Range(0, 100);
+				if (sel > 80) {
 					_base.GetComponent<ParticlesEffect>().GatherObject();
 					if (PlayerPrefs.GetInt ("Audio") == 1) {
 						gameObject.audio.clip = spawn;
@@ -368,8 +368,7 @@ public class SecondClock : MonoBehaviour {
 		_base.transform.localPosition = new Vector3 (0, 0, 0);
 		counterrandom++;
 		if (!click && counterrandom == 1) {
-			int i = 0;
-			i = Random.Range(0, 100);
+			int selectRotate = Random.Range(0, 100);
 			if (CLOCK.GetComponent<Clock>().Score < 20) {
 				speed = Random.Range(50, 300);
 			} else {
@@ -378,11 +377,11 @@ public class SecondClock : MonoBehaviour {
 			select = Random.Range (0, 100);
 			// The face is turned by a random quarter turn once per round, while the hit test still
 			// reads the hand's own angle.
-			if (i < 25) {
+			if (selectRotate < 25) {
 				_base.transform.Rotate(0, 0, 0, Space.Self);
-			} else if (i >= 25 && i < 50){
+			} else if (selectRotate >= 25 && selectRotate < 50){
 				_base.transform.Rotate(0, 0, 90.0f, Space.Self);
-			} else if (i >= 50 && i < 75){
+			} else if (selectRotate >= 50 && selectRotate < 75){
 				_base.transform.Rotate(0, 0, 180.0f, Space.Self);
 			} else {
 				_base.transform.Rotate(0, 0, -90.0f, Space.Self);
@@ -489,15 +488,15 @@ public class SecondClock : MonoBehaviour {
 		} else if (modeselect >= 20 && modeselect < 35) {
 			M++;
 			if (M == 5) {
-				float i = Random.Range(0.9f, 1.2f);
-				_base.transform.localScale = new Vector2(i, i);
-				_base2.transform.localScale = new Vector2(i, i);
+				float RandomSize = Random.Range(0.9f, 1.2f);
+				_base.transform.localScale = new Vector2(RandomSize, RandomSize);
+				_base2.transform.localScale = new Vector2(RandomSize, RandomSize);
 				M = 0;
 			}
 		} else if (SizeCounter == 1) {
-			float i = Random.Range(0.9f, 1.6f);
-			_base.transform.localScale = new Vector2(i, i);
-			_base2.transform.localScale = new Vector2(i, i);
+			float RandomSize = Random.Range(0.9f, 1.6f);
+			_base.transform.localScale = new Vector2(RandomSize, RandomSize);
+			_base2.transform.localScale = new Vector2(RandomSize, RandomSize);
 		}
 	}
 
@@ -507,8 +506,8 @@ public class SecondClock : MonoBehaviour {
 			// On the last life, life[0] changes size and colour every 4th frame; COLOR needs at
 			// least 4 entries.
 			if (lastlifecount == 4) {
-				float i = Random.Range(0.8f, 1.2f);
-				life[0].transform.localScale = new Vector2(i, i);
+				float RandomSize = Random.Range(0.8f, 1.2f);
+				life[0].transform.localScale = new Vector2(RandomSize, RandomSize);
 				life[0].GetComponent<SpriteRenderer>().color = COLOR[Random.Range(0, 4)];
 				lastlifecount = 0;
 			}
