@@ -20,8 +20,8 @@ public class ShareIcon : MonoBehaviour {
 		// The file is written later by the engine, so it may not exist yet when sharing begins.
 		Application.CaptureScreenshot(Application.persistentDataPath + "/screenshot.png");
 		
-		AD_Controller dllControll = FindObjectOfType<AD_Controller>();
+		AD_Controller controller = FindObjectOfType<AD_Controller>();
 		
-		dllControll.ShareScreenshot(Application.persistentDataPath + "/screenshot.png");
+		controller.ShareScreenshot(Application.persistentDataPath + "/screenshot.png");
 	}
 }
