@@ -25,8 +25,8 @@ public class FriendScore : MonoBehaviour {
 		Input.multiTouchEnabled = true;
 		for(int i=0;i<RANKANDNAME.Length;i++){
 			// Text size scales with screen height, e.g. 1080 / 45 = 24.
-			RANKANDNAME[i].GetComponent<GUIText>().fontSize = Screen.height/45;
-			USERSCORE[i].GetComponent<GUIText>().fontSize = Screen.height/45;
+			RANKANDNAME[i].fontSize = Screen.height/45;
+			USERSCORE[i].fontSize = Screen.height/45;
 		}
 	}
 	
@@ -59,8 +59,8 @@ public class FriendScore : MonoBehaviour {
 			BG1.transform.localPosition = new Vector3(0.8f,-6.3f,-2);
 			BG2.SetActive(false); 
 			for(int i=0;i<RANKANDNAME.Length;i++){
-				RANKANDNAME[i].GetComponent<GUIText>().text = RankAndName[i];
-				USERSCORE[i].GetComponent<GUIText>().text = UserScore[i];
+				RANKANDNAME[i].text = RankAndName[i];
+				USERSCORE[i].text = UserScore[i];
 				FixedPosition(i,-5.25f);
 			}
 		}else{
@@ -79,8 +79,8 @@ public class FriendScore : MonoBehaviour {
 					BG2.SetActive(true);
 					BG2.transform.localScale = new Vector2(1.2f,1.15f);
 					BG2.transform.localPosition = new Vector3(0.8f,-7.15f,-2);
-					RANKANDNAME[i].GetComponent<GUIText>().text = RankAndName[i];
-					USERSCORE[i].GetComponent<GUIText>().text = UserScore[i];
+					RANKANDNAME[i].text = RankAndName[i];
+					USERSCORE[i].text = UserScore[i];
 			}
 		}
 	}

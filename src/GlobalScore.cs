@@ -75,8 +75,8 @@ public class GlobalScore : MonoBehaviour {
 					RANK(i+1,"Users (Global)");
 					SCORE(GameObject.Find("Clock").GetComponent<Clock>().Score+(i*2));
 				}
-				RANKANDNAME[i].GetComponent<GUIText>().text = RankAndName[i];
-				USERSCORE[i].GetComponent<GUIText>().text = UserScore[i];
+				RANKANDNAME[i].text = RankAndName[i];
+				USERSCORE[i].text = UserScore[i];
 				FixedPosition(i,-5.25f);
 			}
 		}else{
@@ -95,8 +95,8 @@ public class GlobalScore : MonoBehaviour {
 					BG2.SetActive(true);
 					BG2.transform.localScale = new Vector2(1.2f,1.15f);
 					BG2.transform.localPosition = new Vector3(0.8f,-7.15f,-2);
-					RANKANDNAME[i].GetComponent<GUIText>().text = RankAndName[i];
-					USERSCORE[i].GetComponent<GUIText>().text = UserScore[i];
+					RANKANDNAME[i].text = RankAndName[i];
+					USERSCORE[i].text = UserScore[i];
 			}
 		}
 	}
