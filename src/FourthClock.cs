@@ -163,11 +163,11 @@ public class FourthClock : MonoBehaviour {
 			
 			life[0].GetComponent<SpriteRenderer>().color = new Color(48/255f,87/255f,91/255f,255/255f);
 			
-			// Only on exactly the 100th frame after a hit, with a 19 in 100 chance (rnd 81..99),
+			// Only on exactly the 100th frame after a hit, with a 19 in 100 chance (sel 81..99),
 			// is a regather started here.
 			if(counter == 100){
-				int rnd = Random.Range(0,100);
-				if(rnd > 80){
+				int sel = Random.Range(0,100);
+				if(sel > 80){
 					_base.GetComponent<ParticlesEffect>().GatherObject();
 					if(PlayerPrefs.GetInt("Audio") == 1){
 						gameObject.audio.clip = spawn;
@@ -296,18 +296,18 @@ public class FourthClock : MonoBehaviour {
 		counterrandom++;
 		// As well as the hand, rotates the dial by 0, 90, 180 or -90 degrees, each a 25% chance.
 		if((!click)&&(counterrandom == 1)){
-			int rnd = Random.Range(0,100);
+			int selectRotate = Random.Range(0,100);
 			if(CLOCK.GetComponent<Clock>().Score <20){
 				speed = Random.Range(50,300);
 			}else{
 				speed = Random.Range(100,400);
 			}
 			select = Random.Range(0,100);
-			if(rnd < 25){
+			if(selectRotate < 25){
 				_base.transform.Rotate(0,0,0);
-			}else if((rnd >= 25) && (rnd < 50)){
+			}else if((selectRotate >= 25) && (selectRotate < 50)){
 				_base.transform.Rotate(0,0,90); 
-			}else if((rnd >= 50) && (rnd < 75)){
+			}else if((selectRotate >= 50) && (selectRotate < 75)){
 				_base.transform.Rotate(0,0,180); 
 			}else{
 				_base.transform.Rotate(0,0,-90);  
@@ -414,16 +414,16 @@ public class FourthClock : MonoBehaviour {
 		}else if((modeselect >= 20) && (modeselect < 35)){
 			M++;
 			if(M==5){
-				float s = Random.Range(0.9f,1.2f);
-				_base.transform.localScale = new Vector2(s,s);
-				_base2.transform.localScale = new Vector2(s,s);
+				float RandomSize = Random.Range(0.9f,1.2f);
+				_base.transform.localScale = new Vector2(RandomSize,RandomSize);
+				_base2.transform.localScale = new Vector2(RandomSize,RandomSize);
 				M=0;
 			}
 		}else{
 			if(SizeCounter == 1){
-				float s = Random.Range(0.9f,1.6f);
-				_base.transform.localScale = new Vector2(s,s);
-				_base2.transform.localScale = new Vector2(s,s);
+				float RandomSize = Random.Range(0.9f,1.6f);
+				_base.transform.localScale = new Vector2(RandomSize,RandomSize);
+				_base2.transform.localScale = new Vector2(RandomSize,RandomSize);
 			}
 		}
 	}
@@ -436,8 +436,8 @@ public class FourthClock : MonoBehaviour {
 		if((lifecountdown == 0) && (noon==false)){
 			lastlifecount++;
 			if(lastlifecount == 4){
-				float ment = Random.Range(0.8f,1.2f);
-				life[0].transform.localScale = new Vector2 (ment,ment);
+				float RandomSize = Random.Range(0.8f,1.2f);
+				life[0].transform.localScale = new Vector2 (RandomSize,RandomSize);
 				life[0].GetComponent<SpriteRenderer>().color = COLOR[Random.Range(0,4)];
 				lastlifecount = 0;
 			}
