@@ -215,12 +215,10 @@ public class ServiceTests
 		ParticlesEffect one = Game.Get<ParticlesEffect>("Base1");
 		Game.Click("Base1");
 		Assert.True(one.isGathering);
-		for (int i = 0; i < 200 && one.isGathering; i++)
-			Player.Step();
+		Game.Until(() => !one.isGathering, 200, "the gather never ended");
 		Game.Click("Base1");
 		Assert.True(one.isExplode);
-		for (int i = 0; i < 200 && one.isExplode; i++)
-			Player.Step();
+		Game.Until(() => !one.isExplode, 200, "the explosion never ended");
 		Game.Click("Base1");
 		Assert.True(one.isFalling);
 		for (int k = 2; k <= 4; k++) {
@@ -258,8 +256,7 @@ public class ServiceTests
 			float[] xy = lines[i].Split('/')[0].Split(',').Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 			Assert.Equal(new Vector3(xy[0], xy[1], 0), fx.particles[i].transform.localPosition);
 		}
-		for (int i = 0; i < 200 && fx.isGathering; i++)
-			Player.Step();
+		Game.Until(() => !fx.isGathering, 200, "the gather never ended");
 
 		fx.Explode();
 		Vector3[] before = fx.particles.Select(p => p.transform.localPosition).ToArray();
@@ -267,8 +264,7 @@ public class ServiceTests
 		for (int i = 0; i < fx.particles.Length; i++)
 			Assert.False(before[i].Equals(fx.particles[i].transform.localPosition), "particle " + i + " did not move");
 		Assert.Equal("Hand1", fx.particles[129].transform.parent.gameObject.name);
-		for (int i = 0; i < 200 && fx.isExplode; i++)
-			Player.Step();
+		Game.Until(() => !fx.isExplode, 200, "the explosion never ended");
 
 		fx.Falling(Color.red);
 		Player.Step(60);
